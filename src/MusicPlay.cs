@@ -1,0 +1,41 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Logs a local mp3 load, then plays whatever clip the AudioSource already has.
+/// </summary>
+public class MusicPlay : MonoBehaviour
+{
+    private AudioSource au;
+    private AudioClip Mp3;
+    private string Mp3Path;
+    public void Awake()
+    {
+        au = GetComponent<AudioSource>();
+        // Path is under the data folder, so the file must sit next to the assets.
+        Mp3Path = "file:///" + Application.dataPath + "/高橋李依 - Stay Alive.mp3";
+        Debug.Log(Mp3Path);
+    }
+    void Start()
+    {
+        StartCoroutine(LoadMp3(Mp3Path));
+    }
+
+    private IEnumerator LoadMp3(string path)
+    {
+        WWW www = new WWW(path);
+        yield return www;
+        if (www.isDone)
+        {
+            Debug.Log(www.size);
+            Debug.Log("加载完成");
+            // The downloaded clip is never assigned, so the loaded data is not what plays.
+            au.Play();
+        }
+    }
+    void Update()
+    {
+
+    }
+}
