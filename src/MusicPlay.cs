@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Logs a local mp3 load, then plays whatever clip the AudioSource already has.
+/// Loads a local mp3 and plays it as background music.
 /// </summary>
 public class MusicPlay : MonoBehaviour
 {
@@ -30,7 +30,8 @@ public class MusicPlay : MonoBehaviour
         {
             Debug.Log(www.size);
             Debug.Log("加载完成");
-            // The downloaded clip is never assigned, so the loaded data is not what plays.
+            Mp3 = www.GetAudioClip();
+            au.clip = Mp3;
             au.Play();
         }
     }
