@@ -11,16 +11,17 @@ public class PlayerTests
 {
     private const string Defaults = "{\"Is3D\":false,\"Isplay\":true,\"Butterfly\":true,\"Flower\":true,\"Size\":3,\"Quantity\":50}";
     private static string assets = Path.Combine(AppContext.BaseDirectory, "Assets");
+    private static string settingFile = Path.Combine(assets, "Setting.json");
 
     // Starts the program with Setting.json as given (none where null) and the local time at hh:mm
     // where given, types the lines, keeps standard input open for that many seconds, and returns
     // what it printed.
     private static List<string> Run(string setting, string lines, int seconds = 0, int? minutes = null)
     {
-        File.Delete(Path.Combine(assets, "Setting.json"));
+        File.Delete(settingFile);
         if (setting != null)
         {
-            File.WriteAllText(Path.Combine(assets, "Setting.json"), setting);
+            File.WriteAllText(settingFile, setting);
         }
         ProcessStartInfo start = new ProcessStartInfo("dotnet", "Player.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory };
         if (minutes != null)
@@ -80,7 +81,7 @@ public class PlayerTests
         List<string> output = Run(null, "q_slider 30\nRe\nSize_slider 5\nRe\n");
         Assert.Contains("no such control: q_slider 30", output);
         Assert.True(output.LastIndexOf("menu: active False") > output.IndexOf("menu: active True"));
-        Assert.Equal(Defaults.Replace("\"Size\":3", "\"Size\":5"), File.ReadAllText(Path.Combine(assets, "Setting.json")));
+        Assert.Equal(Defaults.Replace("\"Size\":3", "\"Size\":5"), File.ReadAllText(settingFile));
     }
 
     [Fact]
@@ -100,7 +101,7 @@ public class PlayerTests
     public void SettingsAreWrittenOnFirstRunAndAppliedAtStart()
     {
         Assert.Contains("文件不存在", Run(null, ""));
-        Assert.Equal(Defaults, File.ReadAllText(Path.Combine(assets, "Setting.json")));
+        Assert.Equal(Defaults, File.ReadAllText(settingFile));
         List<string> output = Run("{\"Is3D\":true,\"Isplay\":true,\"Butterfly\":false,\"Flower\":true,\"Size\":5,\"Quantity\":50}", "");
         Assert.DoesNotContain("文件不存在", output);
         foreach (string line in new[] { "flower_l: startSize 5", "butterfly_r: startSize 0.5", "butterfly_l: active False", "Main Camera: VignetteAndChromaticAberration enabled True" })
