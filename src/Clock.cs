@@ -33,8 +33,7 @@ public class Clock : MonoBehaviour
     {
         while (true)
         {
-            // Polled once per second, so the hour check relies on a tick landing on second 0; a
-            // slow frame can skip it for that hour.
+            // Polled just after each whole second, so the checks see second 0.
             if (DateTime.Now.TimeOfDay.Seconds == 0 && DateTime.Now.TimeOfDay.Minutes == 0)
             {
                 // Skipped while a clip is still playing, so an hour can go unannounced.
@@ -62,7 +61,7 @@ public class Clock : MonoBehaviour
                 yield return new WaitForSeconds(audioSource.clip.length);
                 if (isplaying) bgm.Play();
             }
-            yield return new WaitForSeconds(1);
+            yield return new WaitForSeconds(1 - DateTime.Now.Millisecond / 1000f);
         }
     }
 }

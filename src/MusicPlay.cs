@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Loads a local mp3 and plays it as background music.
@@ -32,7 +33,11 @@ public class MusicPlay : MonoBehaviour
             Debug.Log("加载完成");
             Mp3 = www.GetAudioClip();
             au.clip = Mp3;
-            au.Play();
+            // The music toggle holds the saved setting, applied before the load ends.
+            if (GameObject.Find("Canvas").transform.Find("menu").Find("music_tog").GetComponent<Toggle>().isOn)
+            {
+                au.Play();
+            }
         }
     }
     void Update()

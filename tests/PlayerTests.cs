@@ -102,9 +102,10 @@ public class PlayerTests
     {
         Assert.Contains("文件不存在", Run(null, ""));
         Assert.Equal(Defaults, File.ReadAllText(settingFile));
-        List<string> output = Run("{\"Is3D\":true,\"Isplay\":true,\"Butterfly\":false,\"Flower\":true,\"Size\":5,\"Quantity\":50}", "");
+        List<string> output = Run("{\"Is3D\":true,\"Isplay\":false,\"Butterfly\":false,\"Flower\":true,\"Size\":5,\"Quantity\":50}", "", 1);
         Assert.DoesNotContain("文件不存在", output);
-        foreach (string line in new[] { "flower_l: startSize 5", "butterfly_r: startSize 0.5", "butterfly_l: active False", "Main Camera: VignetteAndChromaticAberration enabled True" })
+        Assert.DoesNotContain("MusicPlay: play 高橋李依 - Stay Alive", output);
+        foreach (string line in new[] { "加载完成", "flower_l: startSize 5", "butterfly_r: startSize 0.5", "butterfly_l: active False", "Main Camera: VignetteAndChromaticAberration enabled True" })
         {
             Assert.Contains(line, output);
         }
